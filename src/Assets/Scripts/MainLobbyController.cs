@@ -182,6 +182,7 @@ public class MainLobbyController : MonoBehaviour {
 	
 	void FixedUpdate ()
 	{
+		UpdateRewardAdsTime ();
 	}
 
 	void UpdateRewardAdsTime ()
@@ -397,6 +398,7 @@ public class MainLobbyController : MonoBehaviour {
 	public void OnStartMultiGame(GamePlayMode playMode)
 	{
 		StageData stageData = new StageData();
+		GameManager.Instance.gamePlayMode = playMode;
 		
 		switch(playMode)
 		{
@@ -450,6 +452,7 @@ public class MainLobbyController : MonoBehaviour {
 	public void StartOfflineBattle()
 	{
 		StageData stageData = new StageData();
+		GameManager.Instance.gamePlayMode = GamePlayMode.OfflineBattle;
 		
 		stageData.mapSceneName = "OutDoorStadiumMap";
 		

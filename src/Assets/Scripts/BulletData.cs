@@ -1,0 +1,5 @@
+public class BulletData
+{
+	public string prefName;
+	public float addBulletSpeed;
+}

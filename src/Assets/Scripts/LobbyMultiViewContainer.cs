@@ -1,0 +1,18 @@
+using UnityEngine;
+
+// The lobby's multi tab
+public class LobbyMultiViewContainer : MonoBehaviour
+{
+	public GameObject leaveRoomButton;
+
+	public void OnLeaveRoom()
+	{
+		NetworkManager.Instance.LeaveRoom();
+		leaveRoomButton.SetActive(false);
+	}
+
+	public void OnLongWatingLoadingDisconnectBattle()
+	{
+		OnLeaveRoom();
+	}
+}

@@ -1,0 +1,4 @@
+// The lobby's name for the local string table
+public class StringDatabase : LocalStringDatabase
+{
+}
