@@ -63,17 +63,17 @@ public static class Scenes
 			Make("ICONGroup", lobby.mainLobbyButtons[(int)type]);
 		}
 		lobby.miniGameButton = Make("MiniGameButton", root);
-		lobby.lobbyViewContainer = Make<LobbyStageViewContainer>("StageView", center);
-		lobby.lobbyViewContainer.stageInfoPopup = Make("StageInfoPopup", lobby.lobbyViewContainer.gameObject, false);
-		lobby.timeRaceViewContainer = Make<LobbyTimeRaceViewContainer>("TimeRaceView", center);
-		lobby.multiViewContainer = Make<LobbyMultiViewContainer>("MultiView", center);
-		lobby.multiViewContainer.leaveRoomButton = Make("LeaveRoomButton", lobby.multiViewContainer.gameObject, false);
-		lobby.equipmentViewContainer = Make<EquipmentViewContainer>("EquipmentView", center);
-		lobby.equipmentViewContainer.abilityHelpInfoPopup = Make("AbilityHelpInfoPopup", lobby.equipmentViewContainer.gameObject, false);
-		Make("Rifle", lobby.equipmentViewContainer.gameObject);
-		foreach (MonoBehaviour view in new MonoBehaviour[] { lobby.lobbyViewContainer, lobby.timeRaceViewContainer, lobby.multiViewContainer, lobby.equipmentViewContainer })
+		GameObject stage = (lobby.lobbyViewContainer = Make<LobbyStageViewContainer>("StageView", center)).gameObject;
+		lobby.lobbyViewContainer.stageInfoPopup = Make("StageInfoPopup", stage, false);
+		GameObject timeRace = (lobby.timeRaceViewContainer = Make<LobbyTimeRaceViewContainer>("TimeRaceView", center)).gameObject;
+		GameObject multi = (lobby.multiViewContainer = Make<LobbyMultiViewContainer>("MultiView", center)).gameObject;
+		lobby.multiViewContainer.leaveRoomButton = Make("LeaveRoomButton", multi, false);
+		GameObject equipment = (lobby.equipmentViewContainer = Make<EquipmentViewContainer>("EquipmentView", center)).gameObject;
+		lobby.equipmentViewContainer.abilityHelpInfoPopup = Make("AbilityHelpInfoPopup", equipment, false);
+		Make("Rifle", equipment);
+		foreach (GameObject view in new[] { stage, timeRace, multi, equipment })
 		{
-			Make<UILabel>("TitleLabel", view.gameObject).text = view.gameObject.name;
+			Make<UILabel>("TitleLabel", view).text = view.name;
 		}
 		lobby.settingContainer = Make<SettingContainer>("Setting", center);
 		lobby.settingContainer.languageTypeSelect = Make("LanguageTypeSelect", lobby.settingContainer.gameObject, false);

@@ -25,7 +25,7 @@ namespace LitJson
 
 		public int Count
 		{
-			get { return element.ValueKind == JsonValueKind.Array ? element.GetArrayLength() : Keys.Count; }
+			get { return element.GetArrayLength(); }
 		}
 
 		public ICollection<string> Keys

@@ -258,15 +258,17 @@ namespace UnityEngine
 		internal bool done;
 		object waitFor;
 		float resumeTime;
+		int frame = -1;
 
-		// Runs up to the next yield once what it waits for is over; ends with its object
+		// Runs up to the next yield once what it waits for is over, once a frame; ends with its object
 		internal void Step()
 		{
 			done |= owner.gameObject == null;
-			if (done || (waitFor is Coroutine c && !c.done) || (waitFor is AsyncOperation op && !op.isDone) || Time.time < resumeTime)
+			if (done || frame == EngineHost.frameCount || (waitFor is Coroutine c && !c.done) || (waitFor is AsyncOperation op && !op.isDone) || Time.time < resumeTime)
 			{
 				return;
 			}
+			frame = EngineHost.frameCount;
 			try
 			{
 				done = !routine.MoveNext();
@@ -325,6 +327,7 @@ namespace UnityEngine
 		public static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		public static Action mapScene;
 		public static string sceneName;
+		internal static int frameCount;
 		internal static bool building;
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<AsyncOperation> operations = new List<AsyncOperation>();
@@ -332,6 +335,7 @@ namespace UnityEngine
 
 		public static void Frame(float deltaTime)
 		{
+			frameCount++;
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
 			operations.ToList().ForEach(op => op.Step());

@@ -18,14 +18,23 @@ static class Game
 		UM_GameServiceManager.Instance = new UM_GameServiceManager();
 		NetworkManager.Instance = new NetworkManager();
 		MoreGameManager.Instance = new MoreGameManager();
+		GameCloudSaveManager.Instance = new GameCloudSaveManager();
 		Scenes.Register();
+	}
+
+	public static void Frames(int count)
+	{
+		for (int frame = 0; frame < count; frame++)
+		{
+			EngineHost.Frame(Scenes.FrameTime);
+		}
 	}
 
 	public static void RunUntil(Func<bool> done)
 	{
 		for (int frame = 0; frame < 1000 && !done(); frame++)
 		{
-			EngineHost.Frame(Scenes.FrameTime);
+			Frames(1);
 		}
 		Assert.True(done());
 	}
@@ -39,6 +48,19 @@ static class Game
 		afterData?.Invoke();
 		RunUntil(() => EngineHost.sceneName == "1_Lobby");
 		return UnityEngine.Object.FindObjectOfType<MainLobbyController>();
+	}
+
+	// The lobby loaded again, as when the player comes back
+	public static MainLobbyController Lobby()
+	{
+		SceneManager.LoadScene("1_Lobby");
+		Frames(1);
+		return UnityEngine.Object.FindObjectOfType<MainLobbyController>();
+	}
+
+	public static PopupDialogController Popup()
+	{
+		return UnityEngine.Object.FindObjectOfType<PopupDialogController>();
 	}
 
 	public static string Label(string name)

@@ -53,6 +53,7 @@ public class SoundManager : MonoBehaviour
 		bgmSource.Stop();
 	}
 
+	// A looping effect keeps the effect source playing its clip
 	public void PlaySFX(string sfxName, float delay = 0.0f, bool loop = false)
 	{
 		StartCoroutine(PlayClip(PreloadSFX(sfxName), delay, loop));
@@ -64,17 +65,9 @@ public class SoundManager : MonoBehaviour
 		{
 			yield return new WaitForSeconds(delay);
 		}
-		if (loop)
-		{
-			AudioSource loopSource = gameObject.AddComponent<AudioSource>();
-			loopSource.clip = clip;
-			loopSource.loop = true;
-			loopSource.Play();
-		}
-		else
-		{
-			sfxSource.PlayOneShot(clip);
-		}
+		sfxSource.loop = loop;
+		sfxSource.clip = clip;
+		sfxSource.Play();
 	}
 
 	public AudioClip PreloadSFX(string sfxName)
