@@ -27,12 +27,9 @@ namespace UnityEngine
 			GameObject source = (GameObject)original;
 			GameObject clone = new GameObject(source.name + "(Clone)");
 			clone.transform.parent = parent;
-			foreach (Component c in source.components)
+			foreach (Component c in source.components.Where(c => !(c is Transform)))
 			{
-				if (!(c is Transform))
-				{
-					clone.AddComponent(c.GetType());
-				}
+				clone.AddComponent(c.GetType());
 			}
 			foreach (Transform child in source.transform.children.ToList())
 			{

@@ -39,9 +39,11 @@ static class Game
 		Assert.True(done());
 	}
 
-	// From 0_Intro to the lobby; afterData runs once the game data is loaded
-	public static MainLobbyController Boot(Action afterData = null)
+	// From 0_Intro to the lobby on a fresh device: setup runs first, afterData once the game data is loaded
+	public static MainLobbyController Boot(Action setup = null, Action afterData = null)
 	{
+		Reset();
+		setup?.Invoke();
 		GameDataBase before = GameDataBase.GetInstance();
 		SceneManager.LoadScene("0_Intro");
 		RunUntil(() => GameDataBase.GetInstance() != before);
@@ -61,6 +63,11 @@ static class Game
 	public static PopupDialogController Popup()
 	{
 		return UnityEngine.Object.FindObjectOfType<PopupDialogController>();
+	}
+
+	public static string PopupText()
+	{
+		return Popup().messageLabel.text;
 	}
 
 	public static string Label(string name)

@@ -8,7 +8,6 @@ public class GunTests
 	// Stage 1 started from the lobby: 5 bullets, the default rifle, arm and bullet
 	static GunBaseController Map()
 	{
-		Game.Reset();
 		Game.Boot().OnEnterStage(GameDataBase.GetInstance().stageDatase[0]);
 		Game.RunUntil(() => EngineHost.sceneName == "OutDoorStadiumMap");
 		return UnityEngine.Object.FindObjectOfType<GunBaseController>();
@@ -33,6 +32,7 @@ public class GunTests
 		Assert.Equal(4, gun.remainBulletCount);
 		Assert.Contains("Vibrate 100 ms", Debug.logs);
 		Assert.Contains("Sound: Sounds/SFX/std_shot_default", Debug.logs);
+		Assert.True(bullet.transform.parent == null && gun.bulletResourceObject == null);
 		EngineHost.Frame(0.1f);
 		Vector3 moved = bullet.transform.position - start;
 		Assert.Equal(Common.InGmaeManager.windVector.x * 2 * 0.1f, moved.x, 3);

@@ -30,7 +30,7 @@ public class IntroTests
 		Scenes.Wait(5);
 		intro.OnApplyPrivateTop();
 		Scenes.Wait(1);
-		Assert.True(intro.applyTextDialog.activeSelf);
+		Assert.True(intro.applyTextDialog.activeSelf && intro.topSelected.activeSelf);
 		intro.OnApplyPrivateBottom();
 		Assert.True(Prefs.GetBoolean(PrefsKeys.ApplyPrivate, false));
 		Game.RunUntil(() => EngineHost.sceneName == "1_Lobby");
@@ -43,15 +43,13 @@ public class IntroTests
 		string dir = Directory.CreateTempSubdirectory().FullName;
 		File.WriteAllText(dir + "/list.json", "{\"notilistcnt\":1,\"notilist\":[{\"id\":\"com.maker.next\",\"url\":\"file://" + dir + "/banner\"}]}");
 		File.WriteAllBytes(dir + "/banner.png", new byte[] { 7 });
-		Game.Reset();
-		Prefs.SetBoolean(PrefsKeys.isFirstPlay, false);
-		MainLobbyController lobby = Game.Boot(() => GameDataBase.GetInstance().crossPromotionURL = "file://" + dir + "/list.json");
+		Action laterRun = () => Prefs.SetBoolean(PrefsKeys.isFirstPlay, false);
+		MainLobbyController lobby = Game.Boot(laterRun, () => GameDataBase.GetInstance().crossPromotionURL = "file://" + dir + "/list.json");
 		Assert.Equal("market://details?id=com.maker.next", GameManager.Instance.crossPromotionBannerLink_url);
 		Assert.Equal(new byte[] { 7 }, GameManager.Instance.crossPromotionBannerImage.bytes);
 		Assert.True(lobby.crossPromotionBannerPanel.gameObject.activeSelf);
 
-		Game.Reset();
-		Game.Boot(() => GameDataBase.GetInstance().crossPromotionURL = "file://" + dir + "/missing.json");
+		Game.Boot(laterRun, () => GameDataBase.GetInstance().crossPromotionURL = "file://" + dir + "/missing.json");
 		Assert.True(GameManager.Instance.crossPromotionBannerShowed);
 	}
 
@@ -63,7 +61,7 @@ public class IntroTests
 		IntroLoading intro = Object.FindObjectOfType<IntroLoading>();
 		intro.playMovies.AddRange(new[] { "logo.mp4", "title.mp4" });
 		Game.Frames(1);
-		Assert.False(intro.guiCamera.activeSelf);
+		Assert.True(intro.camera.activeSelf && !intro.guiCamera.activeSelf);
 		Game.Frames(2);
 		Assert.Equal(new[] { "Movie: logo.mp4", "Movie: title.mp4" }, Debug.logs.Where(l => l.StartsWith("Movie")));
 		Assert.True(intro.guiCamera.activeSelf);

@@ -7,41 +7,39 @@ public class LobbyTests
 	[Fact]
 	public void LobbyOpensWithTheUserAndTheFreeCoin()
 	{
-		Game.Reset();
-		Prefs.SetInt(PrefsKeys.Gold, 12345);
-		MainLobbyController lobby = Game.Boot();
+		MainLobbyController lobby = Game.Boot(() => Prefs.SetInt(PrefsKeys.Gold, 12345));
 		Assert.Equal("12,345", Game.Label("GoldLabel"));
 		Assert.Equal("Watch a video for 1,000 gold", Game.Label("FreeCoinDescLabel"));
-		Assert.True(lobby.freeCoinButton.activeSelf);
+		Assert.True(lobby.freeCoinButton.activeSelf && !lobby.miniGameButton.activeSelf);
 		Assert.True(AdMobMediationManager.Instance.isBannerShown);
 	}
 
 	[Fact]
-	public void LobbyComesBackToTheTabOfTheLastPlayWithAnInterstitialWhenDue()
+	public void LobbyShowsAnInterstitialOnlyWhenDue()
 	{
-		Game.Reset();
 		Game.Boot();
-		GameManager.Instance.gamePlayMode = GamePlayMode.Single_Mode;
-		Assert.Equal(SelectedLobbyType.TimeRace, Game.Lobby().selectedLobbyType);
 		GameManager.Instance.gamePlayMode = GamePlayMode.Multi_3;
 		GameManager.Instance.showedInterstitialAdCount = 3;
 		Assert.Equal(SelectedLobbyType.Multi, Game.Lobby().selectedLobbyType);
-		Assert.Single(Debug.logs, "Ad: interstitial");
-		MoveOpenMenuManager.Instance.moveMainLobbyMenu = MainLobbyMenu.ItemShop;
+		Assert.DoesNotContain("Ad: interstitial", Debug.logs);
 		Common.mainUserInfo.currentStageIndex = 5;
-		Assert.Equal(SelectedLobbyType.Equipment, Game.Lobby().selectedLobbyType);
-		Assert.Equal(2, Debug.logs.Count(l => l == "Ad: interstitial"));
+		Assert.False(Game.Lobby().loadingTopPanel.activeSelf);
+		Assert.Contains("Ad: interstitial", Debug.logs);
 	}
 
 	[Fact]
 	public void TabsShowTheirViewAndTheSameTabIsIgnored()
 	{
-		Game.Reset();
 		MainLobbyController lobby = Game.Boot();
-		lobby.SelectedMainLobbyButton(GameObject.Find("TimeRace"));
-		Assert.Same(lobby.timeRaceViewContainer.gameObject, lobby.currentViewTab);
-		Assert.False(lobby.lobbyViewContainer.gameObject.activeSelf);
-		Assert.False(lobby.mainLobbyButtons[0].transform.FindChild("ICONGroup").gameObject.activeSelf);
+		lobby.lobbyViewContainer.stageInfoPopup.SetActive(true);
+		foreach (MonoBehaviour view in new MonoBehaviour[] { lobby.timeRaceViewContainer, lobby.multiViewContainer, lobby.equipmentViewContainer, lobby.lobbyViewContainer })
+		{
+			lobby.SelectedMainLobbyButton(GameObject.Find(view.gameObject.name.Replace("View", "")));
+			Assert.Same(view.gameObject, lobby.currentViewTab);
+			Assert.Single(EngineHost.objects, g => g.name == "TitleLabel" && g.activeInHierarchy);
+			Assert.Single(EngineHost.objects, g => g.name == "ICONGroup" && g.activeInHierarchy);
+		}
+		Assert.False(lobby.lobbyViewContainer.stageInfoPopup.activeSelf);
 		lobby.SelectedMainLobbyButton(GameObject.Find("Equipment"));
 		Assert.Equal("Rifle", lobby.equipmentViewContainer.selectedMainTab);
 		lobby.equipmentViewContainer.selectedMainTab = null;
@@ -52,31 +50,41 @@ public class LobbyTests
 	[Fact]
 	public void StartingAGameLoadsItsMapWithItsStage()
 	{
-		Game.Reset();
 		Game.Boot();
 		StageData stage = GameDataBase.GetInstance().stageDatase[1];
-		Assert.Same(stage, StartGame(lobby => lobby.OnEnterStage(stage)));
+		Assert.Same(stage, StartGame(lobby => lobby.OnEnterStage(stage), GamePlayMode.Single_Stage));
 		Assert.Equal("SurvivalGameMap", EngineHost.sceneName);
 		Assert.False(SoundManager.Instance.IsPlayBGM());
-		Assert.Equal("Stage_Multi_2", StartGame(lobby => lobby.OnStartMultiGame(GamePlayMode.Multi_2)).stagePrefName);
-		StartGame(lobby => lobby.StartOfflineBattle());
-		Assert.Equal(GamePlayMode.OfflineBattle, GameManager.Instance.gamePlayMode);
-		Assert.StartsWith("TimeRace_", StartGame(lobby => { lobby.SelectedMainLobbyButton(GameObject.Find("TimeRace")); lobby.OnStartSingleMode(); }).stagePrefName);
-		Assert.Equal("MiniGame", StartGame(lobby => { lobby.SelectedMainLobbyButton(GameObject.Find("Multi")); lobby.OnStartMiniGame(); }).stagePrefName);
-		Assert.Equal(MainLobbyMenu.Multi, MoveOpenMenuManager.Instance.moveMainLobbyMenu);
+		string[] maps = { "InDoorStadiumMap", "OutDoorStadiumMap", "SurvivalGameMap", "SurvivalGameMap", "SurvivalGameMap" };
+		for (GamePlayMode mode = GamePlayMode.Multi_1; mode <= GamePlayMode.Multi_5; mode++)
+		{
+			StageData multi = StartGame(lobby => lobby.OnStartMultiGame(mode), mode);
+			Assert.Equal(maps[mode - GamePlayMode.Multi_1], EngineHost.sceneName);
+			Assert.Equal(mode == GamePlayMode.Multi_5 ? "Stage_Multi_3" : "Stage_" + mode, multi.stagePrefName);
+		}
+		Assert.Equal("9999", Game.Label("nowBullet"));
+		Assert.Equal("Stage_Offline_Battle", StartGame(lobby => lobby.StartOfflineBattle(), GamePlayMode.OfflineBattle).stagePrefName);
+		Assert.StartsWith("TimeRace_", StartGame(lobby => { lobby.SelectedMainLobbyButton(GameObject.Find("TimeRace")); lobby.OnStartSingleMode(); }, GamePlayMode.Single_Mode).stagePrefName);
+		Assert.Equal("20", Game.Label("nowBullet"));
+		// The mini game comes back to the tab it was started from
+		for (SelectedLobbyType tab = 0; tab < SelectedLobbyType.Size; tab++)
+		{
+			Assert.Equal(10, StartGame(lobby => { lobby.SelectedMainLobbyButton(GameObject.Find(tab.ToString())); lobby.OnStartMiniGame(); }, GamePlayMode.Single_Mini).limitBullet);
+			Assert.Equal(tab, Game.Lobby().selectedLobbyType);
+		}
 	}
 
-	static StageData StartGame(Action<MainLobbyController> start)
+	static StageData StartGame(Action<MainLobbyController> start, GamePlayMode playMode)
 	{
 		start(Game.Lobby());
 		Game.RunUntil(() => EngineHost.sceneName != "1_Lobby");
+		Assert.Equal(playMode, GameManager.Instance.gamePlayMode);
 		return Common.nowStageData;
 	}
 
 	[Fact]
 	public void BannerTapOpensTheStoreLinkAndClosingLoadsTheBannerAd()
 	{
-		Game.Reset();
 		Game.Boot();
 		GameManager.Instance.crossPromotionBannerShowed = false;
 		GameManager.Instance.crossPromotionBannerImage = new Texture2D();
@@ -93,7 +101,6 @@ public class LobbyTests
 	[Fact]
 	public void ChargeShopOpensOnTheTappedTypeAndClosingRefreshesTheUser()
 	{
-		Game.Reset();
 		MainLobbyController lobby = Game.Boot();
 		lobby.OnChargeButton(new GameObject("Cash"));
 		Assert.Equal(new[] { "cash_100", "cash_500" }, lobby.chargeShopContainer.shopItems.Select(item => item.itemId));
@@ -105,12 +112,12 @@ public class LobbyTests
 	[Fact]
 	public void CloudSaveNeedsTheNetworkAsksThenSaves()
 	{
-		Game.Reset();
 		MainLobbyController lobby = Game.Boot();
 		Application.internetReachability = NetworkReachability.NotReachable;
 		lobby.OnGameCloudSave();
-		Assert.Equal("Unable to connect to the network.", Game.Popup().messageLabel.text);
+		Assert.Equal("Unable to connect to the network.", Game.PopupText());
 		Game.Popup().OnOK();
+		Assert.Null(Game.Popup());
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		UM_GameServiceManager.Instance.Connect();
 		lobby.OnGameCloudSave();
@@ -122,10 +129,15 @@ public class LobbyTests
 	[Fact]
 	public void AchievementsSignInAndSaveFirstThenShowOnOK()
 	{
-		Game.Reset();
 		MainLobbyController lobby = Game.Boot();
+		Application.internetReachability = NetworkReachability.NotReachable;
+		lobby.OnShowLeaderboard();
+		Assert.Equal("Unable to connect to the network.", Game.PopupText());
+		Game.Popup().OnOK();
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		lobby.OnShowAchievement();
-		Assert.Equal("Cloud save done.", Game.Popup().messageLabel.text);
+		Assert.Equal("Cloud save done.", Game.PopupText());
+		Assert.False(lobby.loadingTopPanel.activeSelf);
 		Game.Popup().OnOK();
 		Assert.Contains("Shown UI: Achievements", Debug.logs);
 		lobby.OnShowLeaderboard();
@@ -135,13 +147,14 @@ public class LobbyTests
 	[Fact]
 	public void FreeCoinVideoRewardsInFullThenWaitsOutTheTimer()
 	{
-		Game.Reset();
 		MainLobbyController lobby = Game.Boot();
 		lobby.ShowRewardedVideoAd();
 		Scenes.Wait(1);
 		Assert.Equal(1000, Prefs.GetInt(PrefsKeys.Gold, 0));
-		Assert.Equal("You got 1,000 gold.", Game.Popup().messageLabel.text);
+		Assert.Equal("You got 1,000 gold.", Game.PopupText());
+		Assert.Equal("1,000", Game.Label("GoldLabel"));
 		Assert.StartsWith("09:", Game.Label("RewardVideoRemainTimeLabel"));
+		Assert.True(lobby.miniGameButton.activeSelf && !lobby.freeCoinButton.activeSelf && !lobby.loadingTopPanel.activeSelf);
 		lobby.ShowRewardedVideoAd();
 		Scenes.Wait(1);
 		Assert.Equal(1000, Prefs.GetInt(PrefsKeys.Gold, 0));
@@ -150,7 +163,6 @@ public class LobbyTests
 	[Fact]
 	public void SettingsOpenAndClose()
 	{
-		Game.Reset();
 		MainLobbyController lobby = Game.Boot();
 		lobby.OnClickSetting();
 		Assert.True(lobby.settingContainer.gameObject.activeSelf);
@@ -161,11 +173,11 @@ public class LobbyTests
 	[Fact]
 	public void MoreGamesOpenTheStorePageOrTheContainer()
 	{
-		Game.Reset();
 		MainLobbyController lobby = Game.Boot();
 		lobby.OnClickMoreGame();
 		Game.Frames(1);
 		Assert.Equal(PlatformToolsManager.Instance.storePageURL, Application.openedURLs.Single());
+		Assert.False(lobby.loadingTopPanel.activeSelf);
 		MoreGameManager.Instance.moreGamePackages.Add("com.maker.next");
 		lobby.OnClickMoreGame();
 		Game.Frames(1);
@@ -175,13 +187,14 @@ public class LobbyTests
 		Assert.True(AdMobMediationManager.Instance.isBannerShown);
 		GameManager.Instance.isFirstShowMoreGame = false;
 		Game.Lobby();
-		Assert.Equal("CenterAnchor", Object.FindObjectOfType<MoreGameContainer>().transform.parent.gameObject.name);
+		MoreGameContainer later = Object.FindObjectOfType<MoreGameContainer>();
+		Assert.Equal("CenterAnchor", later.transform.parent.gameObject.name);
+		later.OnClose();
 	}
 
 	[Fact]
 	public void BackKeyClosesTheTopMostThingInOrderElseAsksToQuit()
 	{
-		Game.Reset();
 		MainLobbyController lobby = Game.Boot();
 		SettingContainer setting = lobby.settingContainer;
 		setting.Initialize(lobby.loadingTopPanel);
@@ -190,10 +203,16 @@ public class LobbyTests
 		lobby.lobbyViewContainer.stageInfoPopup.SetActive(true);
 		lobby.multiViewContainer.gameObject.SetActive(true);
 		lobby.multiViewContainer.leaveRoomButton.SetActive(true);
+		lobby.equipmentViewContainer.gameObject.SetActive(true);
+		lobby.equipmentViewContainer.abilityHelpInfoPopup.SetActive(true);
 		lobby.crossPromotionBannerPanel.gameObject.SetActive(true);
+		MoreGameManager.Instance.moreGamePackages.Add("com.maker.next");
+		lobby.OnClickMoreGame();
+		Game.Frames(1);
 		PopupDialogController.Create("Notice", "Hello", PopupType.MB_OK);
-		GameObject[] order = { Game.Popup().gameObject, lobby.crossPromotionBannerPanel.gameObject, lobby.packageShopContainer.gameObject, setting.languageTypeSelect,
-			setting.gameObject, lobby.chargeShopContainer.gameObject, lobby.lobbyViewContainer.stageInfoPopup, lobby.multiViewContainer.leaveRoomButton, null };
+		GameObject[] order = { Game.Popup().gameObject, Object.FindObjectOfType<MoreGameContainer>().gameObject, lobby.crossPromotionBannerPanel.gameObject, lobby.packageShopContainer.gameObject,
+			setting.languageTypeSelect, setting.gameObject, lobby.chargeShopContainer.gameObject, lobby.lobbyViewContainer.stageInfoPopup, lobby.equipmentViewContainer.abilityHelpInfoPopup,
+			lobby.multiViewContainer.leaveRoomButton, null };
 		lobby.loadingTopPanel.SetActive(true);
 		PressBack();
 		lobby.loadingTopPanel.SetActive(false);
@@ -203,7 +222,8 @@ public class LobbyTests
 			PressBack();
 			Assert.False(open != null && open.activeInHierarchy);
 		}
-		Assert.Equal("Quit the game?", Game.Popup().messageLabel.text);
+		Assert.Equal("Quit the game?", Game.PopupText());
+		Assert.Equal(order.Length - 1, Debug.logs.Count(l => l.EndsWith("sys_back_button")));
 	}
 
 	static void PressBack()

@@ -6,16 +6,17 @@ public class RuleTests
 	[Fact]
 	public void LevelTableGivesCurAndNextUpToTheMaxLevel()
 	{
-		Game.Reset();
 		MainLobbyController lobby = Game.Boot();
 		Common.mainUserInfo.level = 4;
 		Common.mainUserInfo.expValue = 700;
 		lobby.UpdateUserInfo();
+		Assert.Equal("4", Game.Label("UserLevelLabel"));
 		Assert.Equal("100/400", Game.Label("UserExpLabel"));
 		Assert.Equal(0.25f, lobby.userExpProgressLabel.value);
 		Common.mainUserInfo.level = 5;
 		lobby.UpdateUserInfo();
 		Assert.Equal("MAX", Game.Label("UserExpLabel"));
+		Assert.Equal(1.0f, lobby.userExpProgressLabel.value);
 	}
 
 	[Fact]
@@ -29,16 +30,18 @@ public class RuleTests
 	[Fact]
 	public void RewardVideoPaysHalfWhenItFailsAndNothingWhenClosed()
 	{
-		Game.Reset();
 		MainLobbyController lobby = Game.Boot();
 		AdMobMediationManager.Instance.isRewardVideoLoaded = false;
 		UM_GameServiceManager.Instance.Connect();
 		lobby.ShowRewardedVideoAd();
 		Scenes.Wait(1);
-		Assert.Equal("No video now; you got 500 gold. \nCloud save done.", Game.Popup().messageLabel.text);
+		Assert.Equal("No video now; you got 500 gold. \nCloud save done.", Game.PopupText());
+		Assert.False(lobby.loadingTopPanel.activeSelf);
+		lobby.loadingTopPanel.SetActive(true);
 		lobby.OnAdCallback(AdMobMediationManager.AdsResult.Closed, "Closed");
 		Scenes.Wait(1);
 		Assert.Equal(500, Prefs.GetInt(PrefsKeys.Gold, 0));
+		Assert.False(lobby.loadingTopPanel.activeSelf);
 	}
 
 	[Fact]
