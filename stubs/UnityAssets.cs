@@ -36,11 +36,6 @@ namespace UnityEngine
 		{
 			isPlaying = false;
 		}
-
-		public void PlayOneShot(AudioClip clip)
-		{
-			Debug.Log("Sound: " + clip.name);
-		}
 	}
 
 	public static class Resources
