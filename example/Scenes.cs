@@ -96,8 +96,8 @@ public static class Scenes
 	public static void Map()
 	{
 		InGameManager game = Make<InGameManager>("InGameManager");
-		game.magzineInfoUI = Make("MagazineInfoUI", game.gameObject);
-		Make<UILabel>("nowBullet", game.magzineInfoUI);
+		game.magazineInfoUI = Make("MagazineInfoUI", game.gameObject);
+		Make<UILabel>("nowBullet", game.magazineInfoUI);
 		game.weaponRepairAlert = Make("WeaponRepairAlert", game.gameObject, false);
 		PlayerManager player = Make<PlayerManager>("Player");
 		player.shootPosition = Make("ShootPosition", player.gameObject).transform;

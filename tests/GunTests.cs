@@ -35,7 +35,7 @@ public class GunTests
 		Assert.True(bullet.transform.parent == null && gun.bulletResourceObject == null);
 		EngineHost.Frame(0.1f);
 		Vector3 moved = bullet.transform.position - start;
-		Assert.Equal(Common.InGmaeManager.windVector.x * 2 * 0.1f, moved.x, 3);
+		Assert.Equal(Common.InGameManager.windVector.x * 2 * 0.1f, moved.x, 3);
 		Assert.Equal(Common.defaultFlyBulletSpeed * 0.1f, moved.z, 3);
 		Assert.Equal(bullet.transform.position, gun.player.bulletFollowCamera.transform.position);
 		gun.Initialize(0);
@@ -52,17 +52,17 @@ public class GunTests
 		gun.ChangeRifle(1);
 		for (int shot = 0; shot < 2; shot++)
 		{
-			Assert.False(Common.InGmaeManager.weaponRepairAlert.activeSelf);
+			Assert.False(Common.InGameManager.weaponRepairAlert.activeSelf);
 			gun.ChangeBullet(1);
 			gun.OnShoot(target);
 		}
 		Assert.Equal(0, Common.mainUserInfo.currentBulletIndex);
-		Assert.True(Common.InGmaeManager.isChangeDefaltBullet);
+		Assert.True(Common.InGameManager.isChangeDefaltBullet);
 		Assert.Single(Debug.logs, "Network: change weapon 0");
-		Assert.True(Common.InGmaeManager.weaponRepairAlert.activeSelf);
+		Assert.True(Common.InGameManager.weaponRepairAlert.activeSelf);
 		gun.ChangeBullet(0);
 		gun.OnShoot(target);
-		Assert.False(Common.InGmaeManager.isChangeDefaltBullet);
+		Assert.False(Common.InGameManager.isChangeDefaltBullet);
 	}
 
 	[Fact]

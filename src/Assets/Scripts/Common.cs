@@ -5,7 +5,7 @@ using UnityEngine;
 // What the scenes share
 public static class Common
 {
-	public static InGameManager InGmaeManager;
+	public static InGameManager InGameManager;
 	public static UserInfo mainUserInfo;
 	public static string userCountryCode;
 	public static bool isRandomShowedMainMenu;

@@ -3,7 +3,7 @@ using UnityEngine;
 // Runs a round in a map scene
 public class InGameManager : MonoBehaviour
 {
-	public GameObject magzineInfoUI;
+	public GameObject magazineInfoUI;
 	public GameObject weaponRepairAlert;
 	public GunBaseController gun;
 	public Vector3 windVector;
@@ -11,7 +11,7 @@ public class InGameManager : MonoBehaviour
 
 	void Awake()
 	{
-		Common.InGmaeManager = this;
+		Common.InGameManager = this;
 	}
 
 	void Start()

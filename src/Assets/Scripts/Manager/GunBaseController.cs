@@ -40,7 +40,7 @@ public class GunBaseController : MonoBehaviour
 	{
 		remainBulletCount = stageTotalBulletCount;
 
-		Common.InGmaeManager.magzineInfoUI.transform.FindChild("nowBullet").GetComponent<UILabel>().text = remainBulletCount.ToString();
+		Common.InGameManager.magazineInfoUI.transform.FindChild("nowBullet").GetComponent<UILabel>().text = remainBulletCount.ToString();
 	}
 	
 	protected void Update ()
@@ -80,24 +80,24 @@ public class GunBaseController : MonoBehaviour
 
 		Vector3 bulletVelocity = shootPosition.transform.forward * Common.defaultFlyBulletSpeed;
 		
-		Vector3 windVelocity = Common.InGmaeManager.windVector * 2 * (1.0f - player.userInfo.GetDecreaseWindPower());
+		Vector3 windVelocity = Common.InGameManager.windVector * 2 * (1.0f - player.userInfo.GetDecreaseWindPower());
 		bulletController.ShotBullet( bulletVelocity , player.userInfo.GetAddBulletSpeed() , windVelocity , (0 == remainBulletCount) , hitPosition );
 
 		if ( false == NetworkManager.Instance.isConnected || NetworkManager.Instance.isMyTurn == true )
 		{
 			Common.mainUserInfo.UpdateEquipItem();
 			bool defaltBullet = Common.mainUserInfo.ChangeDefaltBullet();
-			Common.InGmaeManager.isChangeDefaltBullet = defaltBullet;
+			Common.InGameManager.isChangeDefaltBullet = defaltBullet;
 
 			if ( NetworkManager.Instance.isConnected == true && NetworkManager.Instance.isMyTurn == true )
 			{
 				if ( true == defaltBullet )
 				{
-					Common.InGmaeManager.SendChangeWeapon();
+					Common.InGameManager.SendChangeWeapon();
 				}
 			}
 
-			Common.InGmaeManager.CheckWeaponRepairAlert();
+			Common.InGameManager.CheckWeaponRepairAlert();
 		}
 
 		// 발사후 처리
