@@ -29,7 +29,7 @@ public class IntroLoading : MonoBehaviour
 
     //----MMT 무비 관련----//
     public List<string> playMovies;
-    public int nowPlayMoiveIndex;
+    public int nowPlayMovieIndex;
     public MobileMovieTexture m_movieTexture;
     //----MMT 무비 관련----//
 
@@ -289,15 +289,15 @@ public class IntroLoading : MonoBehaviour
 
     public void ShowSplash()
     {
-        if (!PlayNextMoive())
+        if (!PlayNextMovie())
         {
             StartCoroutine(StartLoading());
         }
     }
 
-    private bool PlayNextMoive()
+    private bool PlayNextMovie()
     {
-        if (playMovies.Count <= nowPlayMoiveIndex)
+        if (playMovies.Count <= nowPlayMovieIndex)
         {
             camera.SetActive(false);
             guiCamera.SetActive(true);
@@ -306,7 +306,7 @@ public class IntroLoading : MonoBehaviour
         camera.SetActive(true);
         guiCamera.SetActive(false);
         this.m_movieTexture.AbsolutePath = false;
-        this.m_movieTexture.Path = playMovies[nowPlayMoiveIndex++];
+        this.m_movieTexture.Path = playMovies[nowPlayMovieIndex++];
         this.m_movieTexture.onFinished += new MobileMovieTexture.OnFinished(this.OnFinished);
         this.m_movieTexture.Play();
         return true;
@@ -314,7 +314,7 @@ public class IntroLoading : MonoBehaviour
 
     private void OnFinished(MobileMovieTexture sender)
     {
-        if (!PlayNextMoive())
+        if (!PlayNextMovie())
         {
             camera.SetActive(false);
             guiCamera.SetActive(true);
