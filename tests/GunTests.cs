@@ -57,12 +57,12 @@ public class GunTests
 			gun.OnShoot(target);
 		}
 		Assert.Equal(0, Common.mainUserInfo.currentBulletIndex);
-		Assert.True(Common.InGameManager.isChangeDefaltBullet);
+		Assert.True(Common.InGameManager.isChangeDefaultBullet);
 		Assert.Single(Debug.logs, "Network: change weapon 0");
 		Assert.True(Common.InGameManager.weaponRepairAlert.activeSelf);
 		gun.ChangeBullet(0);
 		gun.OnShoot(target);
-		Assert.False(Common.InGameManager.isChangeDefaltBullet);
+		Assert.False(Common.InGameManager.isChangeDefaultBullet);
 	}
 
 	[Fact]
@@ -73,7 +73,7 @@ public class GunTests
 		gun.ChangeRifle(1);
 		Assert.True(oldRifle == null);
 		Assert.Same(gun.riflePoint, gun.gunResourceObject.transform.parent);
-		Assert.Equal(1, gun.player.userInfo.currentRiffleIndex);
+		Assert.Equal(1, gun.player.userInfo.currentRifleIndex);
 		gun.ChangeArm(0);
 		Assert.Same(gun.armPoint, gun.armResourceObject.transform.parent);
 		gun.ChangeBullet(1);

@@ -7,7 +7,7 @@ public class InGameManager : MonoBehaviour
 	public GameObject weaponRepairAlert;
 	public GunBaseController gun;
 	public Vector3 windVector;
-	public bool isChangeDefaltBullet;
+	public bool isChangeDefaultBullet;
 
 	void Awake()
 	{
@@ -19,7 +19,7 @@ public class InGameManager : MonoBehaviour
 		StageData stageData = Common.nowStageData;
 		windVector = new Vector3(Random.Range(stageData.windMin, stageData.windMax), 0.0f, 0.0f);
 		gun.Initialize(stageData.limitBullet);
-		gun.ChangeRifle(Common.mainUserInfo.currentRiffleIndex);
+		gun.ChangeRifle(Common.mainUserInfo.currentRifleIndex);
 		gun.ChangeArm(Common.mainUserInfo.currentArmIndex);
 		gun.ChangeBullet(Common.mainUserInfo.currentBulletIndex);
 	}

@@ -10,7 +10,7 @@ public class UserInfo
 	public ObscuredInt cash;
 	public ObscuredInt currentStageIndex;
 	public ObscuredString countryCode;
-	public int currentRiffleIndex;
+	public int currentRifleIndex;
 	public int currentArmIndex;
 	public int currentBulletIndex;
 
@@ -21,7 +21,7 @@ public class UserInfo
 		gold = Prefs.GetInt(PrefsKeys.Gold, 0);
 		cash = Prefs.GetInt(PrefsKeys.Cash, 0);
 		currentStageIndex = Prefs.GetInt(PrefsKeys.StageIndex, 0);
-		currentRiffleIndex = Prefs.GetInt(PrefsKeys.RiffleIndex, 0);
+		currentRifleIndex = Prefs.GetInt(PrefsKeys.RiffleIndex, 0);
 		currentArmIndex = Prefs.GetInt(PrefsKeys.ArmIndex, 0);
 		currentBulletIndex = Prefs.GetInt(PrefsKeys.BulletIndex, 0);
 	}
@@ -44,7 +44,7 @@ public class UserInfo
 
 	public RifleData GetEquipRifleData()
 	{
-		return GameDataBase.GetInstance().GetRifleData(currentRiffleIndex);
+		return GameDataBase.GetInstance().GetRifleData(currentRifleIndex);
 	}
 
 	public float GetDecreaseWindPower()
@@ -64,7 +64,7 @@ public class UserInfo
 
 	public int GetRifleDurability()
 	{
-		return Prefs.GetInt(PrefsKeys.RifleDurability + currentRiffleIndex, GetEquipRifleData().durability);
+		return Prefs.GetInt(PrefsKeys.RifleDurability + currentRifleIndex, GetEquipRifleData().durability);
 	}
 
 	// A shot spends one special bullet and wears the rifle
@@ -74,11 +74,11 @@ public class UserInfo
 		{
 			Prefs.SetInt(PrefsKeys.BulletCount + currentBulletIndex, GetBulletCount() - 1);
 		}
-		Prefs.SetInt(PrefsKeys.RifleDurability + currentRiffleIndex, GetRifleDurability() - 1);
+		Prefs.SetInt(PrefsKeys.RifleDurability + currentRifleIndex, GetRifleDurability() - 1);
 	}
 
 	// Back to the default bullet when the equipped one has run out
-	public bool ChangeDefaltBullet()
+	public bool ChangeDefaultBullet()
 	{
 		if (currentBulletIndex == 0 || GetBulletCount() > 0)
 		{

@@ -86,12 +86,12 @@ public class GunBaseController : MonoBehaviour
 		if ( false == NetworkManager.Instance.isConnected || NetworkManager.Instance.isMyTurn == true )
 		{
 			Common.mainUserInfo.UpdateEquipItem();
-			bool defaltBullet = Common.mainUserInfo.ChangeDefaltBullet();
-			Common.InGameManager.isChangeDefaltBullet = defaltBullet;
+			bool defaultBullet = Common.mainUserInfo.ChangeDefaultBullet();
+			Common.InGameManager.isChangeDefaultBullet = defaultBullet;
 
 			if ( NetworkManager.Instance.isConnected == true && NetworkManager.Instance.isMyTurn == true )
 			{
-				if ( true == defaltBullet )
+				if ( true == defaultBullet )
 				{
 					Common.InGameManager.SendChangeWeapon();
 				}
@@ -126,7 +126,7 @@ public class GunBaseController : MonoBehaviour
 		//	기존 총기 반환
 		if ( null != gunResourceObject )
 		{
-			Common.ResourceUnload("Prefabs/Rifle/" + GameDataBase.GetInstance().GetRifleData(player.userInfo.currentRiffleIndex).prefName);
+			Common.ResourceUnload("Prefabs/Rifle/" + GameDataBase.GetInstance().GetRifleData(player.userInfo.currentRifleIndex).prefName);
 			Destroy( gunResourceObject);
 		}
 
@@ -138,7 +138,7 @@ public class GunBaseController : MonoBehaviour
 		gunResourceObject.transform.localPosition = Vector3.zero;
 		gunResourceObject.transform.localScale = Vector3.one;
 
-		player.userInfo.currentRiffleIndex = index;
+		player.userInfo.currentRifleIndex = index;
 	}
 
 	public void ChangeArm( int index )
