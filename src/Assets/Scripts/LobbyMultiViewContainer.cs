@@ -11,7 +11,7 @@ public class LobbyMultiViewContainer : MonoBehaviour
 		leaveRoomButton.SetActive(false);
 	}
 
-	public void OnLongWatingLoadingDisconnectBattle()
+	public void OnLongWaitingLoadingDisconnectBattle()
 	{
 		OnLeaveRoom();
 	}

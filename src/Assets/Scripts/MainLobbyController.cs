@@ -444,7 +444,7 @@ public class MainLobbyController : MonoBehaviour {
 		
 		stageData.limitBullet = 9999;
 		
-		loadingTopPanel.GetComponent<LoadingTopPanel>().closeCallback = multiViewContainer.OnLongWatingLoadingDisconnectBattle;
+		loadingTopPanel.GetComponent<LoadingTopPanel>().closeCallback = multiViewContainer.OnLongWaitingLoadingDisconnectBattle;
 		
 		StartCoroutine(ChangeScene(stageData));
 	}
