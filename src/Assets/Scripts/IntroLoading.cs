@@ -153,12 +153,12 @@ public class IntroLoading : MonoBehaviour
             if (string.IsNullOrEmpty(www.error))
             {
                 JsonData itemData = JsonMapper.ToObject(www.text);
-                if (Assets.Scripts.Util.FMUtil.JsonDataContainsKey(itemData, "notilistcnt") && (int)((JsonData)itemData["notilistcnt"]) > 0)
+                if (Assets.Scripts.Util.FMUtil.JsonDataContainsKey(itemData, "notilistcnt") && (int)itemData["notilistcnt"] > 0)
                 {
                     for (int i = 0; i < itemData["notilist"].Count; i++)
                     {
-                        string id = (string)((JsonData)itemData["notilist"][i]["id"]);
-						GameManager.Instance.crossPromotionBannerImage_url = (string)((JsonData)itemData["notilist"][i]["url"]) + ".png";
+                        string id = (string)itemData["notilist"][i]["id"];
+						GameManager.Instance.crossPromotionBannerImage_url = (string)itemData["notilist"][i]["url"] + ".png";
                         GameManager.Instance.crossPromotionBannerLink_url = "market://details?id=" + id;
                     }
 
@@ -224,7 +224,7 @@ public class IntroLoading : MonoBehaviour
         Common.GetCountryCode();
 
         yield return new WaitForSeconds(0.5f);
-        Common.mainUserInfo.countryCode = (ObscuredString)Common.userCountryCode;
+        Common.mainUserInfo.countryCode = Common.userCountryCode;
 
         loadingLabelDesc.text = LocalStringDatabase.GetString("Intro_Loading7");// "프리로드..";
         // --- 미리로딩
@@ -352,7 +352,7 @@ public class IntroLoading : MonoBehaviour
             product.DisplayName = GameDataBase.GetInstance().shopDatase[i].localPrice;
             product.Description = string.Empty;
 
-            product.IOSId = GameDataBase.GetInstance().shopDatase[i].itemId; ;
+            product.IOSId = GameDataBase.GetInstance().shopDatase[i].itemId;
             product.AndroidId = string.Empty;
             product.WP8Id = string.Empty;
             product.AmazonId = string.Empty;
@@ -382,7 +382,7 @@ public class IntroLoading : MonoBehaviour
             product.DisplayName = GameDataBase.GetInstance().packageDatase[j].localPrice;
             product.Description = string.Empty;
 
-            product.IOSId = GameDataBase.GetInstance().packageDatase[j].itemId; ;
+            product.IOSId = GameDataBase.GetInstance().packageDatase[j].itemId;
             product.AndroidId = string.Empty;
             product.WP8Id = string.Empty;
             product.AmazonId = string.Empty;

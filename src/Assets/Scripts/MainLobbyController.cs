@@ -286,12 +286,12 @@ public class MainLobbyController : MonoBehaviour {
 		goldLabel.text = ((int)Common.mainUserInfo.gold).FormatComma();
 		cashLabel.text = ((int)Common.mainUserInfo.cash).FormatComma();
 
-		if (GameDataBase.GetInstance ().IsMaxLevel ((int)Common.mainUserInfo.level)) {
+		if (GameDataBase.GetInstance ().IsMaxLevel (Common.mainUserInfo.level)) {
 			userExpLabel.text = "MAX";
 			userExpProgressLabel.value = 1.0f;
 		} else {
-			float currentExp = GameDataBase.GetInstance().DisplayExp((int)Common.mainUserInfo.level, (int)Common.mainUserInfo.expValue);
-			float nextUserLevelExp = GameDataBase.GetInstance().DisplayNextExp((int)Common.mainUserInfo.level);
+			float currentExp = GameDataBase.GetInstance().DisplayExp(Common.mainUserInfo.level, Common.mainUserInfo.expValue);
+			float nextUserLevelExp = GameDataBase.GetInstance().DisplayNextExp(Common.mainUserInfo.level);
 			userExpLabel.text = currentExp + "/" + nextUserLevelExp;
 			userExpProgressLabel.value = (currentExp / nextUserLevelExp);
 		}
@@ -557,7 +557,7 @@ public class MainLobbyController : MonoBehaviour {
 	{
 		chargeShopContainer.SetShopData
 		(
-			button.name.ToString().Parse<ShopData.ChargeType>(),
+			button.name.Parse<ShopData.ChargeType>(),
 			gameObject,
 			"UpdateUserInfo",
 			false
@@ -781,7 +781,7 @@ public class MainLobbyController : MonoBehaviour {
         GameObject centerAnchor = transform.FindChild("CenterAnchor").gameObject;
 
         GameObject moreGameUI = Instantiate(Common.ResourceLoad("Prefabs/UI/MoreGameContainer", FileType.prefab, true), Vector3.zero, Quaternion.identity, centerAnchor.transform) as GameObject;
-        moreGameUI.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+        moreGameUI.transform.localScale = Vector3.one;
         moreGameUI.transform.localPosition = Vector3.zero;
         moreGameUI.GetComponent<MoreGameContainer>().SetMoreGame( gameObject, "OnCloseMoreGame");
     }
@@ -816,7 +816,7 @@ public class MainLobbyController : MonoBehaviour {
             GameObject centerAnchor = transform.FindChild("CenterAnchor").gameObject;
 
             GameObject moreGameUI = Instantiate( Common.ResourceLoad("Prefabs/UI/MoreGameContainer", FileType.prefab, true), Vector3.zero, Quaternion.identity, centerAnchor.transform) as GameObject;
-            moreGameUI.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+            moreGameUI.transform.localScale = Vector3.one;
             moreGameUI.transform.localPosition = Vector3.zero;
             moreGameUI.GetComponent<MoreGameContainer>().SetMoreGame( gameObject, "OnCloseMoreGame");
         }

@@ -61,7 +61,7 @@ public class GunBaseController : MonoBehaviour
 
         --remainBulletCount;
 
-        SoundManager.Instance.PlaySFX((string)player.userInfo.GetEquipRifleData().shotSoundName,0.0f,false);
+        SoundManager.Instance.PlaySFX(player.userInfo.GetEquipRifleData().shotSoundName,0.0f,false);
 
 		lastShootTime = Time.time;
 
