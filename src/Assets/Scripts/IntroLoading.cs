@@ -305,10 +305,10 @@ public class IntroLoading : MonoBehaviour
         }
         camera.SetActive(true);
         guiCamera.SetActive(false);
-        this.m_movieTexture.AbsolutePath = false;
-        this.m_movieTexture.Path = playMovies[nowPlayMovieIndex++];
-        this.m_movieTexture.onFinished += new MobileMovieTexture.OnFinished(this.OnFinished);
-        this.m_movieTexture.Play();
+        m_movieTexture.AbsolutePath = false;
+        m_movieTexture.Path = playMovies[nowPlayMovieIndex++];
+        m_movieTexture.onFinished += OnFinished;
+        m_movieTexture.Play();
         return true;
     }
 
