@@ -84,7 +84,7 @@ public static class Scenes
 		lobby.crossPromotionBannerTexture = Make<UITexture>("BannerTexture", lobby.crossPromotionBannerPanel.gameObject);
 		lobby.userLevelLabel = Make<UILabel>("UserLevelLabel", root);
 		lobby.userExpLabel = Make<UILabel>("UserExpLabel", root);
-		lobby.userExpProgressLabel = Make<UIProgressBar>("UserExpProgress", root);
+		lobby.userExpProgressBar = Make<UIProgressBar>("UserExpProgress", root);
 		lobby.goldLabel = Make<UILabel>("GoldLabel", root);
 		lobby.cashLabel = Make<UILabel>("CashLabel", root);
 		lobby.rewardVideoRemainTimeLabel = Make<UILabel>("RewardVideoRemainTimeLabel", root);

@@ -12,11 +12,11 @@ public class RuleTests
 		lobby.UpdateUserInfo();
 		Assert.Equal("4", Game.Label("UserLevelLabel"));
 		Assert.Equal("100/400", Game.Label("UserExpLabel"));
-		Assert.Equal(0.25f, lobby.userExpProgressLabel.value);
+		Assert.Equal(0.25f, lobby.userExpProgressBar.value);
 		Common.mainUserInfo.level = 5;
 		lobby.UpdateUserInfo();
 		Assert.Equal("MAX", Game.Label("UserExpLabel"));
-		Assert.Equal(1.0f, lobby.userExpProgressLabel.value);
+		Assert.Equal(1.0f, lobby.userExpProgressBar.value);
 	}
 
 	[Fact]

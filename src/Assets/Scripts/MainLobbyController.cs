@@ -38,7 +38,7 @@ public class MainLobbyController : MonoBehaviour {
 	public UILabel cashLabel;
 	public UILabel rewardVideoRemainTimeLabel;
 	
-	public UIProgressBar userExpProgressLabel;
+	public UIProgressBar userExpProgressBar;
 
 	public GameObject freeCoinButton;
 
@@ -288,12 +288,12 @@ public class MainLobbyController : MonoBehaviour {
 
 		if (GameDataBase.GetInstance ().IsMaxLevel (Common.mainUserInfo.level)) {
 			userExpLabel.text = "MAX";
-			userExpProgressLabel.value = 1.0f;
+			userExpProgressBar.value = 1.0f;
 		} else {
 			float currentExp = GameDataBase.GetInstance().DisplayExp(Common.mainUserInfo.level, Common.mainUserInfo.expValue);
 			float nextUserLevelExp = GameDataBase.GetInstance().DisplayNextExp(Common.mainUserInfo.level);
 			userExpLabel.text = currentExp + "/" + nextUserLevelExp;
-			userExpProgressLabel.value = (currentExp / nextUserLevelExp);
+			userExpProgressBar.value = (currentExp / nextUserLevelExp);
 		}
 	}
 		
