@@ -10,7 +10,7 @@ public static class PrefsKeys
 	public const string Gold = "Gold";
 	public const string Cash = "Cash";
 	public const string StageIndex = "StageIndex";
-	public const string RiffleIndex = "RiffleIndex";
+	public const string RifleIndex = "RiffleIndex";	// the saved name stays
 	public const string ArmIndex = "ArmIndex";
 	public const string BulletIndex = "BulletIndex";
 	public const string RewardVideoTime = "RewardVideoTime";

@@ -21,7 +21,7 @@ public class UserInfo
 		gold = Prefs.GetInt(PrefsKeys.Gold, 0);
 		cash = Prefs.GetInt(PrefsKeys.Cash, 0);
 		currentStageIndex = Prefs.GetInt(PrefsKeys.StageIndex, 0);
-		currentRifleIndex = Prefs.GetInt(PrefsKeys.RiffleIndex, 0);
+		currentRifleIndex = Prefs.GetInt(PrefsKeys.RifleIndex, 0);
 		currentArmIndex = Prefs.GetInt(PrefsKeys.ArmIndex, 0);
 		currentBulletIndex = Prefs.GetInt(PrefsKeys.BulletIndex, 0);
 	}
